@@ -38,7 +38,7 @@ namespace W32416
         /// Static, so every form in the process shares it. Load tests it with a zero timeout to
         /// keep to one running instance.
         /// </summary>
-        private static Mutex m_ApplicationMutex;			// ensure that only one instance of this app is running
+        private static Mutex m_ApplicationMutex = new Mutex(false, "W32CPU");			// ensure that only one instance of this app is running
 	    
 
         private W32CPU.ctlW32416	m_ctlW32CPU;
@@ -94,6 +94,15 @@ namespace W32416
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// The program's start: runs the hidden main window.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.Run(new frmMain());
+        }
 
         #region Wizard Generated Code
 

@@ -1,0 +1,77 @@
+using System.Windows.Forms;
+
+using W32416.Resource;
+using Xunit;
+
+namespace W32416.Tests
+{
+    public class frmStateTests
+    {
+        [Fact]
+        public void TickShowsTextAndButtonsForEachGroupOfStates()
+        {
+            W32CPU.ctlW32416 ctl = new W32CPU.ctlW32416(0);
+            frmState state = new frmState(ctl);
+            state.Show();
+            try
+            {
+                // state, text, Kaltstart, Neustart, Stop
+                object[][] table =
+                {
+                    new object[] { SysState.INVALID, "STOP", true, true, false },
+                    new object[] { SysState.RESET, "STOP", true, true, false },
+                    new object[] { SysState.INITMEMORY, "STOP", true, true, false },
+                    new object[] { SysState.HALT, "STOP", true, true, false },
+                    new object[] { SysState.POWERON, "START", false, false, false },
+                    new object[] { SysState.STARTUP, "START", false, false, false },
+                    new object[] { SysState.RUN, "RUN", false, false, true },
+                    new object[] { SysState.STOP, "HALT", false, false, true },
+                    new object[] { SysState.FAULT, "FAULT", false, false, true },
+                    new object[] { SysState.READ, "FAULT", false, false, true },
+                };
+                foreach (object[] row in table)
+                {
+                    ctl.setSystemState((int)(SysState)row[0]);
+                    Forms.Handler(state, "tActualState_Tick");
+                    string because = row[0].ToString();
+                    Assert.Equal(row[1], Forms.Field<TextBox>(state, "tbState").Text);
+                    Assert.True((bool)row[2] == Forms.Field<Button>(state, "btnKaltstart").Enabled, because);
+                    Assert.True((bool)row[3] == Forms.Field<Button>(state, "btnNeustart").Enabled, because);
+                    Assert.True((bool)row[4] == Forms.Field<Button>(state, "btnStop").Enabled, because);
+                    Assert.False(Forms.Field<Button>(state, "btnWiederanlauf").Enabled, because);
+                }
+            }
+            finally
+            {
+                state.Close();
+            }
+        }
+
+        [Fact]
+        public void ButtonsAskTheControlForColdStartWarmStartAndStop()
+        {
+            W32CPU.ctlW32416 ctl = new W32CPU.ctlW32416(0);
+            frmState state = new frmState(ctl);
+            state.Show();
+            try
+            {
+                // Load has read HALT, so both starts are offered.
+                Forms.Field<Button>(state, "btnKaltstart").PerformClick();
+                Assert.Equal((int)SysState.POWERON, ctl.getSystemState());
+
+                Forms.Handler(state, "tActualState_Tick");
+                Assert.Equal("RUN", Forms.Field<TextBox>(state, "tbState").Text);
+                Forms.Field<Button>(state, "btnStop").PerformClick();
+                Assert.Equal((int)SysState.HALT, ctl.getSystemState());
+
+                Forms.Handler(state, "tActualState_Tick");
+                Forms.Field<Button>(state, "btnNeustart").PerformClick();
+                Assert.Equal((int)SysState.STARTUP, ctl.getSystemState());
+            }
+            finally
+            {
+                state.Close();
+            }
+        }
+    }
+}
