@@ -135,7 +135,8 @@ namespace W32416.Tests
             Form about = Forms.CloseDialog(Forms.Field<MenuItem>(main, "mnuTray_About").PerformClick, form => form is frmAbout);
             Assert.Equal("About - Soft PLC S7", about.Text);
             Assert.Equal("Soft PLC S7 Control Center", Forms.Field<Label>(about, "lblName").Text);
-            Assert.Contains(Application.ProductVersion, Forms.Field<Label>(about, "lblVersion").Text);
+            string version = typeof(frmAbout).Assembly.GetCustomAttribute<AssemblyInformationalVersionAttribute>().InformationalVersion;
+            Assert.Equal("Version " + version, Forms.Field<Label>(about, "lblVersion").Text);
             main.Dispose();
         }
 
