@@ -321,6 +321,7 @@ namespace W32416
 			    // every second.
 			    if(m_state != tmpState) 
 			    {
+				    Icon oldIcon = ntfABCVI.Icon;
 				    switch (tmpState)
 				    {
 					    case (int)(SysState.INVALID):
@@ -365,6 +366,8 @@ namespace W32416
 						    break;
 					    }  
 				    }
+                    // A replaced icon is shown no more: its handle is freed.
+                    if (oldIcon != null && oldIcon != ntfABCVI.Icon) oldIcon.Dispose();
                     // Recorded even when no icon was set, so an unmatched state is not switched on
                     // again each tick.
                     m_state = tmpState;

@@ -288,8 +288,10 @@ namespace W32416
 		    {		    
 			    m_ctlW32CPU.setSystemState((int)SysState.STARTUP); 
 		    }
-		    catch(Exception) 
-		    {}
+		    catch(Exception ex) 
+		    {
+			    System.Windows.Forms.MessageBox.Show(ex.Message,"Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+		    }
 		    finally
 		    {
 		    }
@@ -302,8 +304,10 @@ namespace W32416
 			    // Cold start requests POWERON, while warm start requests STARTUP.
 			    m_ctlW32CPU.setSystemState((int)SysState.POWERON); 
 		    }
-		    catch(Exception) 
-		    {}
+		    catch(Exception ex) 
+		    {
+			    System.Windows.Forms.MessageBox.Show(ex.Message,"Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+		    }
 		    finally
 		    {
 		    }	
@@ -315,8 +319,10 @@ namespace W32416
 		    {		    
 			    m_ctlW32CPU.setSystemState((int)SysState.STARTUP); 
 		    }
-		    catch(Exception) 
-		    {}
+		    catch(Exception ex) 
+		    {
+			    System.Windows.Forms.MessageBox.Show(ex.Message,"Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+		    }
 		    finally
 		    {
 		    }
@@ -328,8 +334,10 @@ namespace W32416
 		    {		   
 			    m_ctlW32CPU.setSystemState((int)SysState.HALT);  
 		    }
-		    catch(Exception) 
-		    {}
+		    catch(Exception ex) 
+		    {
+			    System.Windows.Forms.MessageBox.Show(ex.Message,"Exception", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+		    }
 		    finally
 		    {
 		    }
@@ -338,7 +346,8 @@ namespace W32416
     	
 	    /// <summary>
 	    /// Sets the buttons and the text from the controller state. READ, RUN_E, STOP_E, SHUTDOWN
-	    /// and any unlisted value leave the buttons and text as they were.
+	    /// and any unlisted value leave the buttons and text as they were. A failed read disables the
+	    /// buttons and shows the error as the text.
 	    /// </summary>
 	    private void tActualState_Tick(object sender, System.EventArgs e)
 	    {
@@ -413,8 +422,14 @@ namespace W32416
 				    } 
 			    }
 		    }
-		    catch(Exception) 
-		    {}
+		    catch(Exception ex) 
+		    {
+			    // The state could not be read: no button is offered and the error stands in its place.
+			    btnKaltstart.Enabled= false;
+			    btnNeustart.Enabled	= false;
+			    btnStop.Enabled		= false;
+			    tbState.Text		= ex.Message;
+		    }
 		    finally
 		    {
 		    }

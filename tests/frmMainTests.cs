@@ -115,6 +115,12 @@ namespace W32416.Tests
                     using (Bitmap icon = tray.Icon.ToBitmap())
                         Assert.True(((Color)row[1]).ToArgb() == icon.GetPixel(8, 8).ToArgb(), row[0].ToString());
                 }
+
+                // The icon that a change replaces is freed.
+                Icon replaced = tray.Icon;
+                ctl.setSystemState((int)SysState.HALT);
+                Forms.Handler(main, "tActualState_Tick");
+                Assert.Throws<ObjectDisposedException>(() => replaced.ToBitmap());
             });
         }
 

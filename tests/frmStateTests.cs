@@ -1,3 +1,4 @@
+using System.Reflection;
 using System.Windows.Forms;
 
 using W32416.Resource;
@@ -7,6 +8,11 @@ namespace W32416.Tests
 {
     public class frmStateTests
     {
+        static void LoseTheControl(frmState state)
+        {
+            typeof(frmState).GetField("m_ctlW32CPU", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(state, null);
+        }
+
         [Fact]
         public void TickShowsTextAndButtonsForEachGroupOfStates()
         {
@@ -40,6 +46,12 @@ namespace W32416.Tests
                     Assert.True((bool)row[4] == Forms.Field<Button>(state, "btnStop").Enabled, because);
                     Assert.False(Forms.Field<Button>(state, "btnWiederanlauf").Enabled, because);
                 }
+
+                // A read that fails (here: the control is gone) leaves no stale state and no button.
+                LoseTheControl(state);
+                Forms.Handler(state, "tActualState_Tick");
+                Assert.StartsWith("Object reference not set", Forms.Field<TextBox>(state, "tbState").Text);
+                Assert.False(Forms.Field<Button>(state, "btnStop").Enabled);
             }
             finally
             {
@@ -67,6 +79,14 @@ namespace W32416.Tests
                 Forms.Handler(state, "tActualState_Tick");
                 Forms.Field<Button>(state, "btnNeustart").PerformClick();
                 Assert.Equal((int)SysState.STARTUP, ctl.getSystemState());
+
+                // A request that fails is shown, not dropped.
+                LoseTheControl(state);
+                foreach (string handler in new[] { "btnKaltstart_Click", "btnNeustart_Click", "btnWiederanlauf_Click", "btnStop_Click" })
+                {
+                    Form box = Forms.CloseDialog(() => Forms.Handler(state, handler), form => !(form is frmState));
+                    Assert.StartsWith("Object reference not set", Forms.Field<string>(box, "msgbox_text"));
+                }
             }
             finally
             {
