@@ -222,14 +222,13 @@ namespace W32416
 				    this.Cursor = System.Windows.Forms.Cursors.AppStarting;
 													
 				    // CtlW32CPU instance 
-				    W32CPU.ctlW32416 ctlW32CPU = new W32CPU.ctlW32416(0);
 				    // The tray dialogs and the timer use this reference. On the duplicate-instance
 				    // path it stays null, so later ticks and menu handlers throw inside their try
 				    // blocks and do nothing.
-				    m_ctlW32CPU = ctlW32CPU;
+				    m_ctlW32CPU = new W32CPU.ctlW32416(0);
 
 				    // docking controls
-				    pnlWorkspace.Controls.Add(ctlW32CPU);
+				    pnlWorkspace.Controls.Add(m_ctlW32CPU);
 				
 				    // initializing tray item
 				    ntfABCVI.Visible = true;
